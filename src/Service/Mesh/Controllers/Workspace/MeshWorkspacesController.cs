@@ -1,4 +1,3 @@
-using Melmedex.Artemis.Contracts.Data.Enums;
 using Melmedex.Artemis.Contracts.Data.Settings;
 using Melmedex.Artemis.Data.Contracts.Models;
 using Melmedex.Artemis.Data.Contracts.Queries;

@@ -1,0 +1,6 @@
+namespace Melmedex.Artemis.Mesh.Data.Contracts.Views
+{
+    public interface IMeshView
+    {
+    }
+}
