@@ -195,12 +195,12 @@ namespace Melmedex.Artemis.Service.Mesh.Controllers.Workspace
 
         /// <summary>
         /// Request is null when the controller is called outside an HTTP request, so a fixed
-        /// fallback base is used. Otherwise this is the full encoded URL of the current request,
-        /// query string included, and callers append the workspace id to it.
+        /// fallback base is used. Otherwise this is the absolute URL of the controller's route,
+        /// without the request's own path or query string, and callers append the workspace id to it.
         /// </summary>
         private string GetControllerUri()
         {
-            return Request?.GetEncodedUrl() ?? "local://mesh";
+            return Request == null ? "local://mesh" : UriHelper.BuildAbsolute(Request.Scheme, Request.Host, Request.PathBase, "/meshworkspace");
         }
     }
 }

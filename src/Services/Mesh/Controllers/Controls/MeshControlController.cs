@@ -172,7 +172,7 @@ namespace Melmedex.Artemis.Services.Mesh.Controllers.Controls
 
         private string GetControllerUri(Guid workspaceId)
         {
-            return Request?.GetEncodedUrl() ?? $"local://mesh/{workspaceId}/controls";
+            return Request == null ? $"local://mesh/{workspaceId}/controls" : UriHelper.BuildAbsolute(Request.Scheme, Request.Host, Request.PathBase, $"/mesh/{workspaceId}/controls");
         }
     }
 }
