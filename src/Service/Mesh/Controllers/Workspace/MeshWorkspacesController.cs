@@ -113,7 +113,7 @@ namespace Melmedex.Artemis.Service.Mesh.Controllers.Workspace
             }
             // The settings are loaded with the root through this include before the whole DTO is
             // replaced. The GET counterpart uses the same include to read them back.
-            var meshWorkspace = meshWorkspaceRepo.GetRoot((DtoQueryChain<ArtemisMeshWorkspaceEntity>)(q => q.IncludeGlobalFidelity()));
+            var meshWorkspace = meshWorkspaceRepo.GetRoot(q => q.IncludeGlobalFidelity());
             meshWorkspace.GlobalFidelity = globalFidelity;
             await meshWorkspaceRepo.Update(meshWorkspace);
 
@@ -127,7 +127,7 @@ namespace Melmedex.Artemis.Service.Mesh.Controllers.Workspace
             {
                 return BadRequest("Mesh Workspace does not exist");
             }
-            var mesh = meshWorkspaceRepo.GetRoot((DtoQueryChain<ArtemisMeshWorkspaceEntity>)(q =>q.IncludeGlobalFidelity()));
+            var mesh = meshWorkspaceRepo.GetRoot(q =>q.IncludeGlobalFidelity());
             return Ok(mesh.GlobalFidelity);
         }
 
@@ -140,7 +140,7 @@ namespace Melmedex.Artemis.Service.Mesh.Controllers.Workspace
             }
             // The modeling options must be included with the root before they are replaced.
             // GetGlobalModelingSettingsAsync uses the same include.
-            var meshWorkspace = meshWorkspaceRepo.GetRoot((DtoQueryChain<ArtemisMeshWorkspaceEntity>)(q => q.IncludeModelingOptions()));
+            var meshWorkspace = meshWorkspaceRepo.GetRoot(q => q.IncludeModelingOptions());
             meshWorkspace.ModelingOptions = globalModeling;
             await meshWorkspaceRepo.Update(meshWorkspace);
 
@@ -154,7 +154,7 @@ namespace Melmedex.Artemis.Service.Mesh.Controllers.Workspace
             {
                 return BadRequest("Mesh Workspace does not exist");
             }
-            var mesh = meshWorkspaceRepo.GetRoot((DtoQueryChain<ArtemisMeshWorkspaceEntity>)(q => q.IncludeModelingOptions()));
+            var mesh = meshWorkspaceRepo.GetRoot(q => q.IncludeModelingOptions());
             return Ok(mesh.ModelingOptions);
         }
 
